@@ -1,0 +1,192 @@
+using System.Collections.ObjectModel;
+using System.Windows;
+using System.Windows.Controls;
+using Microsoft.Win32;
+using PP54LayoutEditor.DataType;
+using PP54LayoutEditor.Model;
+using PP54LayoutEditor.Parser;
+
+namespace PP54LayoutEditor
+{
+    /// <summary>
+    /// Interaction logic for OpenCreateLayout.xaml
+    /// </summary>
+    public partial class OpenCreateLayout : Window
+    {
+        public ObservableCollection<LayoutMeasureUnit> comboContentMeasureUnit { get; set; }
+        public PP54LayoutData ppld;
+        public string filename;
+
+        /// <summary>
+        /// Item order matters: index 0 is mm (Hash) and index 1 is dot (At), which the unit switch
+        /// in ButtonSelectLayout_Click relies on. Dot is preselected, so SelectedItem is never null
+        /// when it is read later.
+        /// </summary>
+        private void InitPropertiesDataValues()
+        {
+            comboContentMeasureUnit = new ObservableCollection<LayoutMeasureUnit>();
+            comboContentMeasureUnit.Add(new LayoutMeasureUnit() { Value = SeparatorTypeEnum.Hash, Description = "mm" });
+            comboContentMeasureUnit.Add(new LayoutMeasureUnit() { Value = SeparatorTypeEnum.At, Description = "dot" });
+            comboBoxMeasureUnit.ItemsSource = comboContentMeasureUnit;
+            comboBoxMeasureUnit.SelectedIndex = 1;
+        }
+
+        public OpenCreateLayout(bool CreateLayout)
+        {
+            InitializeComponent();
+            // Must run after InitializeComponent because it uses comboBoxMeasureUnit.
+            InitPropertiesDataValues();
+            // Checking a radio button raises its Checked handler, which sets which controls are
+            // enabled for that mode.
+            if (CreateLayout == true)
+            {
+                RadioCreateLayout.IsChecked = true;
+            }
+            else
+            {
+                RadioOpenLayout.IsChecked = true;
+            }
+        }
+
+        private void RadioCreateLayout_Checked(object sender, RoutedEventArgs e)
+        {
+            if (RadioCreateLayout.IsChecked == true)
+            {
+                ButtonSelectLayout.IsEnabled = false;
+                textBoxValueLayoutPath.IsEnabled = false;
+                textBoxValueLayoutNumber.IsEnabled = true;
+                textBoxValueLayoutVersion.IsEnabled = true;
+                ButtonOpenLayout.Visibility = System.Windows.Visibility.Hidden;
+                ButtonCreateLayout.Visibility = System.Windows.Visibility.Visible;
+            }
+        }
+
+        private void RadioOpenLayout_Checked(object sender, RoutedEventArgs e)
+        {
+            if (RadioOpenLayout.IsChecked == true)
+            {
+                ButtonSelectLayout.IsEnabled = true;
+                textBoxValueLayoutPath.IsEnabled = true;
+                textBoxValueLayoutNumber.IsEnabled = false;
+                textBoxValueLayoutVersion.IsEnabled = false;
+                ButtonOpenLayout.Visibility = System.Windows.Visibility.Visible;
+                ButtonCreateLayout.Visibility = System.Windows.Visibility.Hidden;
+            }
+        }
+
+        /// <summary>
+        /// Opening relies on ButtonSelectLayout_Click having already filled LayoutProperties. If no
+        /// file was parsed, the previous values stay as they were.
+        /// </summary>
+        private void ButtonOpenLayout_Click(object sender, RoutedEventArgs e)
+        {
+            // open the specified layout and return
+            DialogResult = true;
+            Close();
+        }
+
+        private void ButtonCreateLayout_Click(object sender, RoutedEventArgs e)
+        {
+            // check data and return
+            int numberValue = 0;
+            int versionValue = 0;
+            // check number value
+            if (int.TryParse(textBoxValueLayoutNumber.Text, out numberValue))
+            {
+                // Only the upper bound of the 00–99 range is checked here. On rejection the dialog
+                // stays open so the user can correct the value.
+                if (numberValue > 99)
+                {
+                    MessageBox.Show("The Layout number value must be 00...99", "Error", MessageBoxButton.OK, MessageBoxImage.Hand);
+                    return;
+                }
+                else
+                {
+                    LayoutProperties.LayoutNumber = numberValue;
+                }
+            }
+            // Same rule as for the number: unparsable text leaves LayoutVersion unchanged.
+            if (int.TryParse(textBoxValueLayoutVersion.Text, out versionValue))
+            {
+                if (versionValue > 99)
+                {
+                    MessageBox.Show("The Layout version value must be 00...99", "Error", MessageBoxButton.OK, MessageBoxImage.Hand);
+                    return;
+                }
+                else
+                {
+                    LayoutProperties.LayoutVersion = versionValue;
+                }
+            }
+            // The measure unit is stored even if number or version text did not parse.
+            LayoutProperties.LayoutMeasureUnit = ((LayoutMeasureUnit)comboBoxMeasureUnit.SelectedItem).Value;
+
+            DialogResult = true;
+            Close();
+        }
+
+        private void ButtonSelectLayout_Click(object sender, RoutedEventArgs e)
+        {
+            OpenFileDialog op = new OpenFileDialog();
+            op.Filter = "Layout file (*.lyt)|*.lyt|All files (*.*)|*.*";
+            op.Title = "Select Layout file";
+            op.Multiselect = false;
+            op.FilterIndex = 1;
+            op.CheckFileExists = true;
+            if (op.ShowDialog() == true)
+            {
+                // The path is kept in the field even if parsing fails below, but the path text box
+                // is updated only after a successful parse.
+                filename = op.FileName;
+                // parse the selecte file
+                ppld = new PP54LayoutData();
+
+                // read all file to string
+                string fileContent = System.IO.File.ReadAllText(filename);
+
+                // If the content is not recognised, the dialog stays open and LayoutProperties is
+                // left untouched.
+                if (!ppld.ParseFromPrinterTextFile(fileContent))
+                {
+                    MessageBox.Show("Unable to recognize the selected file", "Error", MessageBoxButton.OK, MessageBoxImage.Hand);
+                    return;
+                }
+                textBoxValueLayoutPath.Text = filename;
+                // set unit 
+                switch (ppld.SeparatorType)
+                {
+                    case SeparatorTypeEnum.Hash:
+                        comboBoxMeasureUnit.SelectedIndex = 0;
+                        break;
+                    case SeparatorTypeEnum.At:
+                        comboBoxMeasureUnit.SelectedIndex = 1;
+                        break;
+                    default:
+                        break;
+                }
+                // Leading zeros are removed for display, for example "07" becomes "7". "00"
+                // becomes an empty string, which then fails TryParse below, so the stored value is
+                // not updated.
+                textBoxValueLayoutNumber.Text = ppld.Number.TrimStart('0'); ;
+                textBoxValueLayoutVersion.Text = ppld.Version.TrimStart('0') ;
+
+                // Unlike creation, there is no 0–99 check here; the values come straight from the
+                // parsed file.
+                int numberValue = 0;
+                int versionValue = 0;
+                // check number value
+                if (int.TryParse(textBoxValueLayoutNumber.Text, out numberValue))
+                {
+                    LayoutProperties.LayoutNumber = numberValue;
+                }
+                if (int.TryParse(textBoxValueLayoutVersion.Text, out versionValue))
+                {
+                    LayoutProperties.LayoutVersion = versionValue;
+                }
+                // SelectedItem reflects the unit chosen from the file, or the earlier selection
+                // for an unknown separator.
+                LayoutProperties.LayoutMeasureUnit = ((LayoutMeasureUnit)comboBoxMeasureUnit.SelectedItem).Value;
+            }
+        }
+    }
+}

@@ -85,14 +85,14 @@ namespace PP54LayoutEditor
 
         /// <summary>
         /// The three property grids share one cell and overlap, so exactly one may be visible at a
-        /// time. Any type other than StationaryField, Text or Barcode (Grid and Empty included)
+        /// time. Any type other than Image, Text or Barcode (Grid and Empty included)
         /// hides all three. Hidden keeps each grid's layout space, so the panel height does not
         /// change when switching.
         /// </summary>
         public void SetType(ControlPropertiesType type)
         {
             currentType = type;
-            if (type == ControlPropertiesType.StationaryField)
+            if (type == ControlPropertiesType.Image)
             {
                 TextFieldPropertiesGrid.Visibility = System.Windows.Visibility.Hidden;
                 BarcodeFieldPropertyGrid.Visibility = System.Windows.Visibility.Hidden;

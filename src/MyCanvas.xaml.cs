@@ -1056,7 +1056,7 @@ namespace PP54LayoutEditor
         return;
       }
 
-      if ( itemType == ItemDragDropType.ITEM_TYPE_LOGO ) {
+      if ( itemType == ItemDragDropType.ITEM_TYPE_IMAGE ) {
         LogoRectangle xx = new LogoRectangle( MainGrid, ref ctrlProperties, measureUnit );
         xx.FieldNumber = CalculateFieldNumber();
         MainGrid.Children.Add( xx );

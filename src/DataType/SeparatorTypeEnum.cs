@@ -1,5 +1,3 @@
-using PP54LayoutEditor.Resource;
-
 namespace PP54LayoutEditor.DataType
 {
     /// <summary>

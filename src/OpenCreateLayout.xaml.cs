@@ -93,9 +93,9 @@ namespace PP54LayoutEditor
             // check number value
             if (int.TryParse(textBoxValueLayoutNumber.Text, out numberValue))
             {
-                // Only the upper bound of the 00–99 range is checked here. On rejection the dialog
-                // stays open so the user can correct the value.
-                if (numberValue > 99)
+                // The value must lie in the 00–99 range. On rejection the dialog stays open so the
+                // user can correct the value.
+                if (numberValue < 0 || numberValue > 99)
                 {
                     MessageBox.Show("The Layout number value must be 00...99", "Error", MessageBoxButton.OK, MessageBoxImage.Hand);
                     return;
@@ -108,7 +108,7 @@ namespace PP54LayoutEditor
             // Same rule as for the number: unparsable text leaves LayoutVersion unchanged.
             if (int.TryParse(textBoxValueLayoutVersion.Text, out versionValue))
             {
-                if (versionValue > 99)
+                if (versionValue < 0 || versionValue > 99)
                 {
                     MessageBox.Show("The Layout version value must be 00...99", "Error", MessageBoxButton.OK, MessageBoxImage.Hand);
                     return;
@@ -164,9 +164,8 @@ namespace PP54LayoutEditor
                     default:
                         break;
                 }
-                // Leading zeros are removed for display, for example "07" becomes "7". "00"
-                // becomes an empty string, which then fails TryParse below, so the stored value is
-                // not updated.
+                // Leading zeros are removed for display, for example "07" becomes "7", and "00"
+                // becomes an empty string. The stored values are parsed from the file's own text.
                 textBoxValueLayoutNumber.Text = ppld.Number.TrimStart('0'); ;
                 textBoxValueLayoutVersion.Text = ppld.Version.TrimStart('0') ;
 
@@ -175,11 +174,11 @@ namespace PP54LayoutEditor
                 int numberValue = 0;
                 int versionValue = 0;
                 // check number value
-                if (int.TryParse(textBoxValueLayoutNumber.Text, out numberValue))
+                if (int.TryParse(ppld.Number, out numberValue))
                 {
                     LayoutProperties.LayoutNumber = numberValue;
                 }
-                if (int.TryParse(textBoxValueLayoutVersion.Text, out versionValue))
+                if (int.TryParse(ppld.Version, out versionValue))
                 {
                     LayoutProperties.LayoutVersion = versionValue;
                 }

@@ -34,5 +34,21 @@ namespace PP54LayoutEditor.Tests
                 new[] { barcode.Number, barcode.Type, barcode.Choice, barcode.Orientation,
                     barcode.VerticalPosition, barcode.HorizontalPosition, barcode.Height, barcode.Width, barcode.CommonData });
         }
+
+        [Fact]
+        public void AcceptsOnlyDotOrMmHeader()
+        {
+            var mm = new PP54LayoutData();
+            Assert.True(mm.ParseFromPrinterTextFile("0304#01CA1001010051300Hi#"));
+            Assert.Equal(SeparatorTypeEnum.Hash, mm.SeparatorType);
+            Assert.Equal("03", mm.Number);
+            Assert.Equal("04", mm.Version);
+            PP54Rectangle text = Assert.Single(mm.Data);
+            Assert.Equal(new[] { "010", "05", "13", "00", "Hi" },
+                new[] { text.VerticalPosition, text.HorizontalPosition, text.Height, text.Width, text.CommonData });
+
+            Assert.False(new PP54LayoutData().ParseFromPrinterTextFile("0102|01CA10010100201300Hello|"));
+            Assert.False(new PP54LayoutData().ParseFromPrinterTextFile("01"));
+        }
     }
 }

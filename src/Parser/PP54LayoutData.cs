@@ -83,11 +83,19 @@ namespace PP54LayoutEditor.Parser
 		/// <returns></returns>
 		public bool ParseFromPrinterTextFile(string value)
 		{
-			// Only files whose fifth character is '@' are accepted. A string shorter than five
-			// characters throws here instead of returning false.
+			// Only files whose fifth character is '@' (dot) or '#' (mm) are accepted. A string
+			// shorter than five characters has no header and is not recognised.
+			if (value.Length < 5)
+			{
+				return false;
+			}
 			if (value[4].Equals('@'))
 			{
 				this.SeparatorType = SeparatorTypeEnum.At;
+			}
+			else if (value[4].Equals('#'))
+			{
+				this.SeparatorType = SeparatorTypeEnum.Hash;
 			}
 			else {
 				return false;

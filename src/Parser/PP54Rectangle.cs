@@ -25,7 +25,7 @@ namespace PP54LayoutEditor.Parser
 
         private void FillTextFieldData(CustomControls.TextRectangle textRectangle, DataType.SeparatorTypeEnum separatorType)
         {
-            Number = textRectangle.FieldNumber.ToString("00");
+            Number = textRectangle.FieldNumber.ToString("X2");
             switch (textRectangle.FieldType)
             {
                 case DataType.FieldTypeEnum.Text    : Type = "C"; break;
@@ -175,8 +175,8 @@ namespace PP54LayoutEditor.Parser
 
         private void FillLogoFieldData(CustomControls.LogoRectangle logoRectangle, DataType.SeparatorTypeEnum separatorType)
         {
-            // This is the only Number formatted as two hex digits. For example, field 10 becomes
-            // "0A", while text and barcode fields would give "10".
+            // Like text and barcode fields, the Number is two hex digits. For example, field 10
+            // becomes "0A".
             Number = logoRectangle.FieldNumber.ToString("X2");
             Type = "L";
             Choice = "0";
@@ -305,7 +305,7 @@ namespace PP54LayoutEditor.Parser
         private void FillBarcodeFieldData(CustomControls.BarcodeRectangle barcodeRectangle, DataType.SeparatorTypeEnum separatorType)
         {
             string _widthRow0, _widthRow1, _row2Col0, _row2Col1;
-            Number = barcodeRectangle.FieldNumber.ToString("00");
+            Number = barcodeRectangle.FieldNumber.ToString("X2");
             switch (barcodeRectangle.FieldType)
             {
                 case DataType.FieldTypeEnum.Barcode : Type = "B"; break;

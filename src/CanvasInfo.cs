@@ -2,6 +2,8 @@ using System;
 using System.Xml;
 using System.Text;
 using System.Windows.Ink;
+using PP54LayoutEditor.CustomControls;
+using PP54LayoutEditor.Parser;
 
 namespace PP54LayoutEditor
 {
@@ -26,6 +28,16 @@ namespace PP54LayoutEditor
             var sb = new StringBuilder();
             try
             {
+                w = XmlWriter.Create(sb);
+                w.WriteStartElement("Layout");
+                // One element per field, holding the record that Save writes for it.
+                foreach (var item in canvas.MainGrid.Children)
+                {
+                    if (item is MyRectangle)
+                    {
+                        w.WriteElementString("Field", new PP54Rectangle((MyRectangle)item, LayoutProperties.LayoutMeasureUnit).ToString());
+                    }
+                }
                 w.WriteEndElement();
                 w.Flush();                   
                 w.Close();
@@ -46,6 +58,12 @@ namespace PP54LayoutEditor
             var sb = new StringBuilder();
             try
             {               
+                sw = XmlWriter.Create(sb);
+                sw.WriteStartElement("Parameters");
+                sw.WriteAttributeString("Number", LayoutProperties.LayoutNumber.ToString());
+                sw.WriteAttributeString("Version", LayoutProperties.LayoutVersion.ToString());
+                sw.WriteAttributeString("MeasureUnit", LayoutProperties.LayoutMeasureUnit.ToString());
+                sw.WriteEndElement();
                 sw.Flush();
                 sw.Close();
             }

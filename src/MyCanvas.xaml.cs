@@ -150,6 +150,7 @@ namespace PP54LayoutEditor
       IsClosed = false;
 
       InitializeComponent();
+      ContextMenuCreate();
 
       InitSize( width, height, pageMargin );
       barxborder = SystemParameters.VerticalScrollBarWidth;
@@ -1403,11 +1404,11 @@ namespace PP54LayoutEditor
           if ( MainGrid.Children[ i ] is IXControl ) {
             FrameworkElement fe = MainGrid.Children[ i ] as FrameworkElement;
             if ( ( fe as IXControl ).IsSelected() ) {
-              // The item removed from Infos.controlList is Infos.selectedcontrol, not fe. The two
-              // lists stay in step only while selectedcontrol refers to the selected child. The
-              // method returns after the first selected child, so only one element is deleted per
-              // key press.
-              Infos.controlList.Remove( Infos.selectedcontrol );
+              // The field is deselected first, which hides its guide lines and highlight, then it
+              // leaves both Infos.controlList and the grid. The method returns after the first
+              // selected child, so only one element is deleted per key press.
+              ( fe as IXControl ).Deselect();
+              Infos.controlList.Remove( fe );
               MainGrid.Children.Remove( fe );
 
               ctrlProperties.Model = MainGrid;

@@ -704,7 +704,7 @@ namespace PP54LayoutEditor.CustomControls
 
             ctrlProperties.Model = parentGrid;
             ctrlProperties.SetType(ControlPropertiesType.Grid);
-            HideXYline();
+            Deselect();
         }
 
         /// <summary>

@@ -746,7 +746,7 @@ namespace PP54LayoutEditor.CustomControls
             this.parentGrid.Children.Remove(this);
             this.ctrlProperties.Model = this.parentGrid;
             this.ctrlProperties.SetType(ControlPropertiesType.Grid);
-            this.HideXYline();
+            this.Deselect();
             return;
         }
 

@@ -878,7 +878,7 @@ namespace PP54LayoutEditor.CustomControls
 
             ctrlProperties.SetType(ControlPropertiesType.Grid);
 
-            this.HideXYline();
+            this.Deselect();
         }
 
         /// <summary>

@@ -107,10 +107,10 @@ namespace PP54LayoutEditor
       }
       if ( bOpenFail ) {
         OpenLayoutError = false;
-        foreach ( UIElement x in MainGrid.Children ) {
+        foreach ( UIElement x in MainGrid.Children.Cast<UIElement>().ToList() ) {
           if ( x is IXControl ) {
+            Infos.controlList.Remove( x );
             MainGrid.Children.Remove( x );
-            break; 
           }
         }
 
@@ -749,9 +749,8 @@ namespace PP54LayoutEditor
           barx.BarcodeHeight = height;
 
           int magnification;
-          // Width must hold at least two characters. The first digit is read as magnification or
-          // error correction, the second as bars ratio or point size. A shorter string makes
-          // Substring throw rather than return false.
+          // Width holds two characters; the parser refuses shorter records. The first digit is read
+          // as magnification or error correction, the second as bars ratio or point size.
           if ( !int.TryParse( item.Width.Substring( 0, 1 ), out magnification ) )
           {
             return false;

@@ -75,11 +75,16 @@ namespace PP54LayoutEditor
         }
 
         /// <summary>
-        /// Opening relies on ButtonSelectLayout_Click having already filled LayoutProperties. If no
-        /// file was parsed, the previous values stay as they were.
+        /// Opening relies on ButtonSelectLayout_Click having already filled LayoutProperties. Only
+        /// the file it parsed, whose path the path box still shows, is opened.
         /// </summary>
         private void ButtonOpenLayout_Click(object sender, RoutedEventArgs e)
         {
+            if (ppld == null || filename != textBoxValueLayoutPath.Text)
+            {
+                MessageBox.Show("Select a layout file with the ... button", "Error", MessageBoxButton.OK, MessageBoxImage.Hand);
+                return;
+            }
             // open the specified layout and return
             DialogResult = true;
             Close();
@@ -105,7 +110,12 @@ namespace PP54LayoutEditor
                     LayoutProperties.LayoutNumber = numberValue;
                 }
             }
-            // Same rule as for the number: unparsable text leaves LayoutVersion unchanged.
+            else
+            {
+                MessageBox.Show("The Layout number value must be 00...99", "Error", MessageBoxButton.OK, MessageBoxImage.Hand);
+                return;
+            }
+            // Same rule as for the number.
             if (int.TryParse(textBoxValueLayoutVersion.Text, out versionValue))
             {
                 if (versionValue < 0 || versionValue > 99)
@@ -118,7 +128,12 @@ namespace PP54LayoutEditor
                     LayoutProperties.LayoutVersion = versionValue;
                 }
             }
-            // The measure unit is stored even if number or version text did not parse.
+            else
+            {
+                MessageBox.Show("The Layout version value must be 00...99", "Error", MessageBoxButton.OK, MessageBoxImage.Hand);
+                return;
+            }
+            // The measure unit is stored once number and version are accepted.
             LayoutProperties.LayoutMeasureUnit = ((LayoutMeasureUnit)comboBoxMeasureUnit.SelectedItem).Value;
 
             DialogResult = true;
@@ -135,22 +150,30 @@ namespace PP54LayoutEditor
             op.CheckFileExists = true;
             if (op.ShowDialog() == true)
             {
-                // The path is kept in the field even if parsing fails below, but the path text box
-                // is updated only after a successful parse.
-                filename = op.FileName;
                 // parse the selecte file
-                ppld = new PP54LayoutData();
+                PP54LayoutData parsedLayout = new PP54LayoutData();
 
                 // read all file to string
-                string fileContent = System.IO.File.ReadAllText(filename);
+                string fileContent;
+                try
+                {
+                    fileContent = System.IO.File.ReadAllText(op.FileName);
+                }
+                catch (System.Exception ex) when (ex is System.IO.IOException || ex is System.UnauthorizedAccessException)
+                {
+                    MessageBox.Show("Unable to read the selected file", "Error", MessageBoxButton.OK, MessageBoxImage.Hand);
+                    return;
+                }
 
-                // If the content is not recognised, the dialog stays open and LayoutProperties is
-                // left untouched.
-                if (!ppld.ParseFromPrinterTextFile(fileContent))
+                // If the file cannot be read or its content is not recognised, the dialog stays
+                // open and the path, ppld and LayoutProperties are left untouched.
+                if (!parsedLayout.ParseFromPrinterTextFile(fileContent))
                 {
                     MessageBox.Show("Unable to recognize the selected file", "Error", MessageBoxButton.OK, MessageBoxImage.Hand);
                     return;
                 }
+                filename = op.FileName;
+                ppld = parsedLayout;
                 textBoxValueLayoutPath.Text = filename;
                 // set unit 
                 switch (ppld.SeparatorType)
@@ -165,9 +188,9 @@ namespace PP54LayoutEditor
                         break;
                 }
                 // Leading zeros are removed for display, for example "07" becomes "7", and "00"
-                // becomes an empty string. The stored values are parsed from the file's own text.
-                textBoxValueLayoutNumber.Text = ppld.Number.TrimStart('0'); ;
-                textBoxValueLayoutVersion.Text = ppld.Version.TrimStart('0') ;
+                // becomes "0". The stored values are parsed from the file's own text.
+                textBoxValueLayoutNumber.Text = ppld.Number.TrimStart('0').PadLeft(1, '0'); ;
+                textBoxValueLayoutVersion.Text = ppld.Version.TrimStart('0').PadLeft(1, '0') ;
 
                 // Unlike creation, there is no 0–99 check here; the values come straight from the
                 // parsed file.

@@ -36,7 +36,7 @@ namespace PP54LayoutEditor.Tests
         }
 
         [Fact]
-        public void AcceptsOnlyDotOrMmHeader()
+        public void AcceptsOnlyDotOrMmHeaderAndWholeRecords()
         {
             var mm = new PP54LayoutData();
             Assert.True(mm.ParseFromPrinterTextFile("0304#01CA1001010051300Hi#"));
@@ -49,6 +49,8 @@ namespace PP54LayoutEditor.Tests
 
             Assert.False(new PP54LayoutData().ParseFromPrinterTextFile("0102|01CA10010100201300Hello|"));
             Assert.False(new PP54LayoutData().ParseFromPrinterTextFile("01"));
+            // Barcode record whose width field holds one character.
+            Assert.False(new PP54LayoutData().ParseFromPrinterTextFile("0102@03B7000A040100103@"));
         }
     }
 }

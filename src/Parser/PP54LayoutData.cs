@@ -122,6 +122,12 @@ namespace PP54LayoutEditor.Parser
 				// they add no field.
 				if (strDataRec != "")
 				{
+					// A record shorter than its fixed part (17 characters for Hash, 18 for At) is
+					// not recognised.
+					if (strDataRec.Length < (this.SeparatorType == SeparatorTypeEnum.Hash ? 17 : 18))
+					{
+						return false;
+					}
 					PP54Rectangle recData = new PP54Rectangle(strDataRec, this.SeparatorType);
 					this.AddElement(recData);
 				}

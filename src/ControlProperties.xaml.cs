@@ -537,7 +537,7 @@ namespace PP54LayoutEditor
                     case DataType.BarcodeQRCodeSizeEnum.Auto: textBoxValueBCQRic.Text = ""; break;
                     case DataType.BarcodeQRCodeSizeEnum.QR21x21: textBoxValueBCQRic.Text = "from 7 to 17"; break;
                     case DataType.BarcodeQRCodeSizeEnum.QR25x25: textBoxValueBCQRic.Text = "from 14 to 32"; break;
-                    case DataType.BarcodeQRCodeSizeEnum.QR29x29: textBoxValueBCQRic.Text = "from 24 to 33"; break;
+                    case DataType.BarcodeQRCodeSizeEnum.QR29x29: textBoxValueBCQRic.Text = "from 24 to 53"; break;
                     case DataType.BarcodeQRCodeSizeEnum.QR33x33: textBoxValueBCQRic.Text = "from 34 to 78"; break;
                     case DataType.BarcodeQRCodeSizeEnum.QR37x37: textBoxValueBCQRic.Text = "from 44 to 106"; break;
                     case DataType.BarcodeQRCodeSizeEnum.QR41x41: textBoxValueBCQRic.Text = "from 58 to 134"; break;

@@ -76,7 +76,8 @@ namespace PP54LayoutEditor.CustomControls
         /// </summary>
         public int FieldNumber
         {
-            get { return Convert.ToInt32(BarcodeFieldNumberDataBind.FieldNumber); }
+            // The two-way binding writes raw keystrokes, so empty or non-numeric text reads as 0.
+            get { int number; int.TryParse(BarcodeFieldNumberDataBind.FieldNumber, out number); return number; }
             set { BarcodeFieldNumberDataBind.FieldNumber = value.ToString(); }
         }
 
@@ -619,7 +620,7 @@ namespace PP54LayoutEditor.CustomControls
                 dragInProgressDone = true;
                 // Clearing the adorner also makes IsSelected false for the rest of the drag, so
                 // the panel's position TextChanged handlers ignore the updates pushed while
-                // dragging. MUp and MParentUp restore it.
+                // dragging. MUp, MParentUp and MLeave restore it.
                 this.removeAdorner();
 
                 // The press position is reset to the pointer on every move, so dx and dy are
@@ -651,13 +652,15 @@ namespace PP54LayoutEditor.CustomControls
 
         private void MLeave(object sender, MouseEventArgs e)
         {
-            // Leaving the canvas ends the drag without restoring the adorner.
+            // Leaving the canvas ends the drag as a release does, adorner included.
             if (dragInProgress)
             {
                 bool dragged = dragInProgressDone;
                 dragInProgress = false;
                 dragInProgressDone = false;
                 Positioning.SetAutoGridPosition(this, parentGrid, dragged);
+                if (!this.isAdorned())
+                    addAdorner();
             }
         }
 
@@ -698,13 +701,21 @@ namespace PP54LayoutEditor.CustomControls
 
         private void ContextMenuItemDelete_Click(object sender, RoutedEventArgs e)
         {
-            // The guide lines stay in MainGrid, only zeroed, and the panel falls back to showing
-            // the grid.
+            // The guide lines, the canvas and panel handlers and the Infos.controlList entry go
+            // with the field, and the panel falls back to showing the grid.
             parentGrid.Children.Remove(this);
 
             ctrlProperties.Model = parentGrid;
             ctrlProperties.SetType(ControlPropertiesType.Grid);
             Deselect();
+            Infos.controlList.Remove(this);
+            canvas.MainGrid.Children.Remove(XLine);
+            canvas.MainGrid.Children.Remove(YLine);
+            canvas.MouseMove -= MMove;
+            canvas.MouseLeave -= MLeave;
+            canvas.MouseUp -= MParentUp;
+            ctrlProperties.textBoxValueBCHorPos.TextChanged -= textBoxValueBCHorPos_TextChanged;
+            ctrlProperties.textBoxValueBCVertPos.TextChanged -= textBoxValueBCVertPos_TextChanged;
         }
 
         /// <summary>
@@ -853,11 +864,11 @@ namespace PP54LayoutEditor.CustomControls
 
         public void Deselect()
         {
+            // Ends any drag in progress on this field, which restores the adorner, so the adorner
+            // is removed after it. MLeave does not read its arguments, so nulls are passed.
+            MLeave(null, null);
             if (isAdorned())
                 removeAdorner();
-            // Ends any drag in progress on this field. MLeave does not read its arguments, so
-            // nulls are passed.
-            MLeave(null, null);
             HideXYline();
         }
 

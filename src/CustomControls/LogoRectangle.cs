@@ -58,10 +58,11 @@ namespace PP54LayoutEditor.CustomControls
         {
             get
             {
-                // Convert.ToInt32 returns 0 for a null string and throws FormatException for
-                // non-numeric text, and the two-way binding writes raw keystrokes into this
-                // string.
-                return Convert.ToInt32(this.LogoFieldNumberDataBind.FieldNumber);
+                // The two-way binding writes raw keystrokes into this string, so a null, empty or
+                // non-numeric text reads as 0.
+                int fieldNumber;
+                Int32.TryParse(this.LogoFieldNumberDataBind.FieldNumber, out fieldNumber);
+                return fieldNumber;
             }
             set
             {
@@ -639,7 +640,7 @@ namespace PP54LayoutEditor.CustomControls
                     return;
                 this.dragInProgressDone = true;
                 // The highlight is removed while dragging, so IsSelected is false during a drag.
-                // MUp and MParentUp put it back on release.
+                // MUp, MParentUp and MLeave put it back when the drag ends.
                 this.removeAdorner();
                 double moveX = e.GetPosition(null).X - this.GlobalMouseDownX;
                 double moveY = e.GetPosition(null).Y - this.GlobalMouseDownY;
@@ -680,6 +681,8 @@ namespace PP54LayoutEditor.CustomControls
                 this.dragInProgressDone = false;
                 // Leaving the canvas ends the drag as if the button were released.
                 Positioning.SetAutoGridPosition((FrameworkElement)this, this.parentGrid, dragHasBeenGoingOn);
+                if (!this.isAdorned())
+                    addAdorner();
             }
 
             return;
@@ -738,8 +741,8 @@ namespace PP54LayoutEditor.CustomControls
         #region context menu
 
         /// <summary>
-        /// The panel falls back to the grid's properties once this logo is gone, and the guide
-        /// lines are collapsed rather than removed.
+        /// The panel falls back to the grid's properties once this logo is gone. The guide lines,
+        /// the canvas and panel handlers and the Infos.controlList entry go with it.
         /// </summary>
         private void ContextMenuItemDelete_Click(object sender, RoutedEventArgs e)
         {
@@ -747,6 +750,14 @@ namespace PP54LayoutEditor.CustomControls
             this.ctrlProperties.Model = this.parentGrid;
             this.ctrlProperties.SetType(ControlPropertiesType.Grid);
             this.Deselect();
+            Infos.controlList.Remove(this);
+            this.canvas.MainGrid.Children.Remove(XLine);
+            this.canvas.MainGrid.Children.Remove(YLine);
+            this.canvas.MouseMove -= this.MMove;
+            this.canvas.MouseLeave -= this.MLeave;
+            this.canvas.MouseUp -= this.MParentUp;
+            this.ctrlProperties.textBoxValueLogoHorPos.TextChanged -= textBoxValueLogoHorPos_TextChanged;
+            this.ctrlProperties.textBoxValueLogoVertPos.TextChanged -= textBoxValueLogoVertPos_TextChanged;
             return;
         }
 
@@ -912,9 +923,10 @@ namespace PP54LayoutEditor.CustomControls
 
         public void Deselect()
         {
+            // MLeave ends any drag and restores the highlight, so the highlight is removed after it.
+            this.MLeave(null, null);
             if (isAdorned())
                 this.removeAdorner();
-            this.MLeave(null, null);
             this.HideXYline();
         }
 

@@ -233,7 +233,7 @@ namespace PP54LayoutEditor.CustomControls
 					{
 						newMargin.Top = newMargin.Bottom = 0;
 					}
-					else if (newMargin.Top == newMargin.Bottom)
+					else if (Convert.ToInt32(newMargin.Top) == Convert.ToInt32(newMargin.Bottom))
 					{
 						newMargin.Top = newMargin.Bottom = 0;
 					}

@@ -68,7 +68,9 @@ namespace PP54LayoutEditor.CustomControls
         {
             get
             {
-                int res = Convert.ToInt32(TextFieldNumberDataBind.FieldNumber);
+                // The two-way binding writes raw keystrokes, so empty or non-numeric text reads as 0.
+                int res;
+                int.TryParse(TextFieldNumberDataBind.FieldNumber, out res);
                 return res;
             }
             set
@@ -796,7 +798,7 @@ namespace PP54LayoutEditor.CustomControls
 
         /// <summary>
         /// Leaving the canvas ends a drag the same way a release does, snapping the element with
-        /// SetAutoGridPosition.
+        /// SetAutoGridPosition and restoring the highlight.
         /// </summary>
         private void MLeave(object sender, MouseEventArgs e)
         {
@@ -807,6 +809,11 @@ namespace PP54LayoutEditor.CustomControls
                 dragInProgressDone = false;
 
                 Positioning.SetAutoGridPosition(this, parentGrid, dragSuccesful);
+
+                if (!this.isAdorned())
+                {
+                    this.addAdorner();
+                }
             }
         }
 
@@ -867,8 +874,8 @@ namespace PP54LayoutEditor.CustomControls
         #region Context_Menu
 
         /// <summary>
-        /// After removal the shared panel is switched back to the grid. The guide lines are only
-        /// hidden, so they remain in MainGrid.
+        /// After removal the shared panel is switched back to the grid. The guide lines, the canvas
+        /// and panel handlers and the Infos.controlList entry go with the element.
         /// </summary>
         private void ContextMenuItemDelete_Click(object sender, RoutedEventArgs e)
         {
@@ -879,6 +886,15 @@ namespace PP54LayoutEditor.CustomControls
             ctrlProperties.SetType(ControlPropertiesType.Grid);
 
             this.Deselect();
+
+            Infos.controlList.Remove(this);
+            canvas.MainGrid.Children.Remove(XLine);
+            canvas.MainGrid.Children.Remove(YLine);
+            canvas.MouseMove -= new MouseEventHandler(MMove);
+            canvas.MouseLeave -= new MouseEventHandler(MLeave);
+            canvas.MouseUp -= new MouseButtonEventHandler(MParentUp);
+            ctrlProperties.textBoxValueTextHorPos.TextChanged -= textBoxValueTextHorPos_TextChanged;
+            ctrlProperties.textBoxValueTextVertPos.TextChanged -= textBoxValueTextVertPos_TextChanged;
         }
 
         /// <summary>
@@ -1057,10 +1073,10 @@ namespace PP54LayoutEditor.CustomControls
 
         public void Deselect()
         {
-            if (this.isAdorned()) { this.removeAdorner(); }
             // MLeave does not read its arguments, so null is passed. It ends any drag in progress
-            // before the guide lines are hidden.
+            // and restores the highlight, which is then removed before the guide lines are hidden.
             this.MLeave(null, null);
+            if (this.isAdorned()) { this.removeAdorner(); }
             this.HideXYline();
         }
 

@@ -96,42 +96,26 @@ namespace PP54LayoutEditor
             int numberValue = 0;
             int versionValue = 0;
             // check number value
-            if (int.TryParse(textBoxValueLayoutNumber.Text, out numberValue))
-            {
-                // The value must lie in the 00–99 range. On rejection the dialog stays open so the
-                // user can correct the value.
-                if (numberValue < 0 || numberValue > 99)
-                {
-                    MessageBox.Show("The Layout number value must be 00...99", "Error", MessageBoxButton.OK, MessageBoxImage.Hand);
-                    return;
-                }
-                else
-                {
-                    LayoutProperties.LayoutNumber = numberValue;
-                }
-            }
-            else
+            // The value must be a number in the 00–99 range. On rejection the dialog stays open so
+            // the user can correct the value.
+            if (!int.TryParse(textBoxValueLayoutNumber.Text, out numberValue) || numberValue < 0 || numberValue > 99)
             {
                 MessageBox.Show("The Layout number value must be 00...99", "Error", MessageBoxButton.OK, MessageBoxImage.Hand);
                 return;
             }
-            // Same rule as for the number.
-            if (int.TryParse(textBoxValueLayoutVersion.Text, out versionValue))
-            {
-                if (versionValue < 0 || versionValue > 99)
-                {
-                    MessageBox.Show("The Layout version value must be 00...99", "Error", MessageBoxButton.OK, MessageBoxImage.Hand);
-                    return;
-                }
-                else
-                {
-                    LayoutProperties.LayoutVersion = versionValue;
-                }
-            }
             else
+            {
+                LayoutProperties.LayoutNumber = numberValue;
+            }
+            // Same rule as for the number.
+            if (!int.TryParse(textBoxValueLayoutVersion.Text, out versionValue) || versionValue < 0 || versionValue > 99)
             {
                 MessageBox.Show("The Layout version value must be 00...99", "Error", MessageBoxButton.OK, MessageBoxImage.Hand);
                 return;
+            }
+            else
+            {
+                LayoutProperties.LayoutVersion = versionValue;
             }
             // The measure unit is stored once number and version are accepted.
             LayoutProperties.LayoutMeasureUnit = ((LayoutMeasureUnit)comboBoxMeasureUnit.SelectedItem).Value;

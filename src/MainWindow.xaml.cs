@@ -178,7 +178,7 @@ namespace PP54LayoutEditor
 			SetMainCanvas(ref canvas);
 			// The loop in CreateNew runs while this returns false, so the dialog is shown again
 			// until a layout is loaded or the user cancels.
-			return canvas.OpenLayoutError;
+			return canvas.LayoutOpened;
 		}
 
 		/// <summary>

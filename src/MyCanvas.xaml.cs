@@ -34,7 +34,7 @@ namespace PP54LayoutEditor
     public Thickness ReqMargin { get; set; }
     private static bool checkCloseInProgress;
     private bool createNewFlag;
-    public bool OpenLayoutError;
+    public bool LayoutOpened;
     private ControlProperties ctrlProperties;
     private LayoutMeasureUnitData measureUnit;
 
@@ -55,14 +55,14 @@ namespace PP54LayoutEditor
     public MyCanvas()
 		{
       ctrlProperties = null;
-      OpenLayoutError = true;
+      LayoutOpened = true;
       InitializeComponent();
     }
 
 		public MyCanvas( double width, double height, ref ControlProperties ctrl, LayoutMeasureUnitData layoutMeasureUnit )			
     {
       ctrlProperties = ctrl;
-      OpenLayoutError = true;
+      LayoutOpened = true;
       measureUnit = layoutMeasureUnit;
       CanvasInit( width, height, new Thickness( 0, 0, 0, 0 ) );
 
@@ -79,7 +79,7 @@ namespace PP54LayoutEditor
     public MyCanvas( double width, double height, List<PP54Rectangle> ppld, string filename, ref ControlProperties ctrl, LayoutMeasureUnitData layoutMeasureUnit )
     {
       bool  bOpenFail = false;
-      OpenLayoutError = true;
+      LayoutOpened = true;
 
       ctrlProperties = ctrl;
       measureUnit = layoutMeasureUnit;
@@ -106,7 +106,7 @@ namespace PP54LayoutEditor
         }
       }
       if ( bOpenFail ) {
-        OpenLayoutError = false;
+        LayoutOpened = false;
         foreach ( UIElement x in MainGrid.Children.Cast<UIElement>().ToList() ) {
           if ( x is IXControl ) {
             Infos.controlList.Remove( x );
@@ -134,7 +134,7 @@ namespace PP54LayoutEditor
     public MyCanvas( string filename, bool isProject, ref ControlProperties ctrl )
     {
       ctrlProperties = ctrl;
-      OpenLayoutError = true;
+      LayoutOpened = true;
 
       CanvasInit( 300, 300, new Thickness( 0, 0, 0, 0 ) );
 
@@ -1233,7 +1233,7 @@ namespace PP54LayoutEditor
       }
     }
 
-    private void SaveAsXmlFile()
+    private void SaveAsLayoutFile()
     {
       PP54LayoutData ppld = new PP54LayoutData();
 
@@ -1258,7 +1258,7 @@ namespace PP54LayoutEditor
       savedCanvasInfo = new CanvasInfo( this );
     }
 
-    private void SaveXmlFile()
+    private void SaveLayoutFile()
     {
       PP54LayoutData ppld = new PP54LayoutData();
 
@@ -1278,15 +1278,15 @@ namespace PP54LayoutEditor
 
       // A canvas with no file name goes through the Save As dialog.
       if ( CurrentLayoutFileName is null ) {
-        SaveAsXmlFile();
+        SaveAsLayoutFile();
       } else {
-        SaveXmlFile();
+        SaveLayoutFile();
       }
     }
 
     private void PerformSaveAs()
     {
-      SaveAsXmlFile();
+      SaveAsLayoutFile();
     }
 
     public void PerformOptionsPageSetup()

@@ -99,8 +99,8 @@ namespace PP54LayoutEditor.CustomControls
 
         public BarcodeTypeEnum BarcodeType
         {
-            get { return BarcodeTypeDataBind.BarcodeTypes; }
-            set { BarcodeTypeDataBind.BarcodeTypes = value; }
+            get { return BarcodeTypeDataBind.BarcodeType; }
+            set { BarcodeTypeDataBind.BarcodeType = value; }
         }
 
         public FieldAlignEnum FieldAlign
@@ -261,7 +261,7 @@ namespace PP54LayoutEditor.CustomControls
         private void InitBarcodeFieldPropertiesBind()
         {
             ctrlProperties.textBoxValueBCFieldNumber.SetBinding(TextBox.TextProperty,  new Binding("FieldNumber") { Source = BarcodeFieldNumberDataBind, Mode = BindingMode.TwoWay, UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged });
-            ctrlProperties.comboBoxBCFieldBCType.SetBinding(System.Windows.Controls.Primitives.Selector.SelectedValueProperty, new Binding("BarcodeTypes") { Source = BarcodeTypeDataBind, Mode = BindingMode.TwoWay, UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged });
+            ctrlProperties.comboBoxBCFieldBCType.SetBinding(System.Windows.Controls.Primitives.Selector.SelectedValueProperty, new Binding("BarcodeType") { Source = BarcodeTypeDataBind, Mode = BindingMode.TwoWay, UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged });
             ctrlProperties.comboBoxBCFieldBCAlign.SetBinding(System.Windows.Controls.Primitives.Selector.SelectedValueProperty, new Binding("FieldAlign") { Source = BarcodeAlignDataBind, Mode = BindingMode.TwoWay, UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged });
             ctrlProperties.comboBoxBCFieldBCRotation.SetBinding(System.Windows.Controls.Primitives.Selector.SelectedValueProperty, new Binding("FieldRotation") { Source = BarcodeRotationDataBind, Mode = BindingMode.TwoWay, UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged });
             // Positions bind OneWay. User edits come back through the TextChanged handlers
@@ -348,7 +348,7 @@ namespace PP54LayoutEditor.CustomControls
             SetDefaultFieldValues();
             SetMouseMovements(true);
             ContextMenuCreate();
-            this.SizeChanged += TextRectangle_SizeChanged;
+            this.SizeChanged += BarcodeRectangle_SizeChanged;
             // These text boxes belong to the shared properties panel and every field subscribes to
             // them. The handlers act only for the selected field.
             ctrlProperties.textBoxValueBCHorPos.TextChanged += textBoxValueBCHorPos_TextChanged;
@@ -527,7 +527,7 @@ namespace PP54LayoutEditor.CustomControls
             Rotation = (int)BarcodeRotationDataBind.FieldRotation;
         }
 
-        private void TextRectangle_SizeChanged(object sender, SizeChangedEventArgs e)
+        private void BarcodeRectangle_SizeChanged(object sender, SizeChangedEventArgs e)
         {
         }
 

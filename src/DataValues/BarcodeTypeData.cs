@@ -5,26 +5,24 @@ using PP54LayoutEditor.DataType;
 namespace PP54LayoutEditor.DataValues
 {
     /// <summary>
-    /// Holds the selected barcode type; the property name is plural while the value is a single
-    /// enum.
+    /// Holds the selected barcode type.
     /// </summary>
     public class BarcodeTypeData : GenericData
     {
-        private BarcodeTypeEnum barcodeTypes;
-        public BarcodeTypeEnum BarcodeTypes
+        private BarcodeTypeEnum barcodeType;
+        public BarcodeTypeEnum BarcodeType
         {
             get
             {
-                return barcodeTypes;
+                return barcodeType;
             }
             set
             {
-                if (barcodeTypes != value)
+                if (barcodeType != value)
                 {
-                    barcodeTypes = value;
-                    // The notified name must match the plural property name for bindings to
-                    // update.
-                    NotifyPropertyChanged("BarcodeTypes");
+                    barcodeType = value;
+                    // The notified name must match the property name for bindings to update.
+                    NotifyPropertyChanged("BarcodeType");
                 }
             }
         }

@@ -528,11 +528,9 @@ namespace PP54LayoutEditor
             if (comboBoxBCFieldBCQRFormat.SelectedValue != null)
             {
                 // SelectedValue is boxed DataType.BarcodeQRCodeSizeEnum because SelectedValuePath
-                // is "Value", so the unboxing casts succeed for any item from
+                // is "Value", so the unboxing cast succeeds for any item from
                 // comboContentBarcodeQRCodeSize.
-                Enum tmpCBSelectedValue = (DataType.BarcodeQRCodeSizeEnum)comboBoxBCFieldBCQRFormat.SelectedValue;
-                DataType.BarcodeQRCodeSizeEnum test = (DataType.BarcodeQRCodeSizeEnum)tmpCBSelectedValue;
-                switch (test)
+                switch ((DataType.BarcodeQRCodeSizeEnum)comboBoxBCFieldBCQRFormat.SelectedValue)
                 {
                     case DataType.BarcodeQRCodeSizeEnum.Auto: textBoxValueBCQRic.Text = ""; break;
                     case DataType.BarcodeQRCodeSizeEnum.QR21x21: textBoxValueBCQRic.Text = "from 7 to 17"; break;
@@ -560,9 +558,7 @@ namespace PP54LayoutEditor
         {
             if (comboBoxBCFieldBCDMFormat.SelectedValue != null)
             {
-                Enum tmpCBSelectedValue = (DataType.BarcodeDatamatrixSizeEnum)comboBoxBCFieldBCDMFormat.SelectedValue;
-                DataType.BarcodeDatamatrixSizeEnum test = (DataType.BarcodeDatamatrixSizeEnum)tmpCBSelectedValue;
-                switch (test)
+                switch ((DataType.BarcodeDatamatrixSizeEnum)comboBoxBCFieldBCDMFormat.SelectedValue)
                 {
                     case DataType.BarcodeDatamatrixSizeEnum.Auto: textBoxValueBCDMic.Text = ""; break;
                     case DataType.BarcodeDatamatrixSizeEnum.DM10x10: textBoxValueBCDMic.Text = "3"; break;
@@ -608,9 +604,7 @@ namespace PP54LayoutEditor
                 BarcodePointSize.Visibility = System.Windows.Visibility.Hidden;
 
 
-                Enum tmpCBSelectedValue = (DataType.BarcodeTypeEnum)comboBoxBCFieldBCType.SelectedValue;
-                DataType.BarcodeTypeEnum test = (DataType.BarcodeTypeEnum)tmpCBSelectedValue;
-                switch (test)
+                switch ((DataType.BarcodeTypeEnum)comboBoxBCFieldBCType.SelectedValue)
                 {
                     // All 1D types share the same rows: height, plus magnification and bars ratio.
                     case DataType.BarcodeTypeEnum.CodeInterleaved2of5IncludingCheckDigit:

@@ -1217,17 +1217,17 @@ namespace PP54LayoutEditor
       foreach ( var item in MainGrid.Children ) {
         PP54Rectangle ppr;
         if ( item is TextRectangle ) {
-          ppr = new PP54Rectangle( ( MyRectangle )( TextRectangle )item, ppld.SeparatorType );
+          ppr = new PP54Rectangle( ( TextRectangle )item, ppld.SeparatorType );
           ppld.AddElement( ppr );
         }
 
         if ( item is LogoRectangle ) {
-          ppr = new PP54Rectangle( ( MyRectangle )( LogoRectangle )item, ppld.SeparatorType );
+          ppr = new PP54Rectangle( ( LogoRectangle )item, ppld.SeparatorType );
           ppld.AddElement( ppr );
         }
 
         if ( item is BarcodeRectangle ) {
-          ppr = new PP54Rectangle( ( MyRectangle )( BarcodeRectangle )item, ppld.SeparatorType );
+          ppr = new PP54Rectangle( ( BarcodeRectangle )item, ppld.SeparatorType );
           ppld.AddElement( ppr );
         }
       }

@@ -686,7 +686,7 @@ namespace PP54LayoutEditor.CustomControls
         }
         private void removeAdorner()
         {
-            this.Stroke = new SolidColorBrush((Color)Colors.DarkGray);
+            this.Stroke = new SolidColorBrush(Colors.DarkGray);
         }
 
         private bool isAdorned()

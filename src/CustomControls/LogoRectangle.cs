@@ -598,7 +598,7 @@ namespace PP54LayoutEditor.CustomControls
                 bool dragHasBeenGoingOn = this.dragInProgressDone; //if the mouse did not move, this will be false
                 this.dragInProgress = false;
                 this.dragInProgressDone = false;
-                Positioning.SetAutoGridPosition((FrameworkElement)this, this.parentGrid, dragHasBeenGoingOn);
+                Positioning.SetAutoGridPosition(this, this.parentGrid, dragHasBeenGoingOn);
                 if (!this.isAdorned())
                     addAdorner();
             }
@@ -616,7 +616,7 @@ namespace PP54LayoutEditor.CustomControls
                 bool dragHasBeenGoingOn = this.dragInProgressDone; //if the mouse did not move, this will be false
                 this.dragInProgress = false;
                 this.dragInProgressDone = false;
-                Positioning.SetAutoGridPosition((FrameworkElement)this, this.parentGrid, dragHasBeenGoingOn);
+                Positioning.SetAutoGridPosition(this, this.parentGrid, dragHasBeenGoingOn);
                 if (!this.isAdorned())
                     addAdorner();
             }
@@ -680,7 +680,7 @@ namespace PP54LayoutEditor.CustomControls
                 this.dragInProgress = false; //back to defaults
                 this.dragInProgressDone = false;
                 // Leaving the canvas ends the drag as if the button were released.
-                Positioning.SetAutoGridPosition((FrameworkElement)this, this.parentGrid, dragHasBeenGoingOn);
+                Positioning.SetAutoGridPosition(this, this.parentGrid, dragHasBeenGoingOn);
                 if (!this.isAdorned())
                     addAdorner();
             }
@@ -1109,7 +1109,7 @@ namespace PP54LayoutEditor.CustomControls
             {
                 this.Rotation = value;
                 this.UpdateLayout();
-                Positioning.SetAutoGridPosition((FrameworkElement)this, this.parentGrid, false);
+                Positioning.SetAutoGridPosition(this, this.parentGrid, false);
             }
         }
 

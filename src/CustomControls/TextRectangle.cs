@@ -944,10 +944,10 @@ namespace PP54LayoutEditor.CustomControls
                 case FieldAlignEnum.Left:
                     if (this.rotation == 0)
                     {
-                        _marginLeft = (double)this.HorizontalPosition;
-                        _marginTop = ((MyCanvas)this.canvas).MainGrid.MaxHeight - (double)this.VerticalPosition - this.Height;
-                        _marginRight = ((MyCanvas)this.canvas).MainGrid.MaxWidth - ((double)this.HorizontalPosition + this.Width);
-                        _marginBottom = (double)this.VerticalPosition;
+                        _marginLeft = this.HorizontalPosition;
+                        _marginTop = this.canvas.MainGrid.MaxHeight - this.VerticalPosition - this.Height;
+                        _marginRight = this.canvas.MainGrid.MaxWidth - (this.HorizontalPosition + this.Width);
+                        _marginBottom = this.VerticalPosition;
                     }
                     else if (this.rotation == 90)
                     {
@@ -955,24 +955,24 @@ namespace PP54LayoutEditor.CustomControls
                         // and Width tall, which is why Height and Width trade places in these
                         // formulas. With Height 80 and HorizontalPosition 200 the left margin is
                         // 120, so the box spans x 120..200.
-                        _marginLeft = (double)this.HorizontalPosition - this.Height;
-                        _marginTop = ((MyCanvas)this.canvas).MainGrid.MaxHeight - (double)this.VerticalPosition - this.Width;
-                        _marginRight = ((MyCanvas)this.canvas).MainGrid.MaxWidth - (double)this.HorizontalPosition;
-                        _marginBottom = (double)this.VerticalPosition;
+                        _marginLeft = this.HorizontalPosition - this.Height;
+                        _marginTop = this.canvas.MainGrid.MaxHeight - this.VerticalPosition - this.Width;
+                        _marginRight = this.canvas.MainGrid.MaxWidth - this.HorizontalPosition;
+                        _marginBottom = this.VerticalPosition;
                     }
                     else if (this.rotation == 180)
                     {
-                        _marginLeft = (double)this.HorizontalPosition - this.Width;
-                        _marginTop = ((MyCanvas)this.canvas).MainGrid.MaxHeight - (double)this.VerticalPosition;
-                        _marginRight = ((MyCanvas)this.canvas).MainGrid.MaxWidth - (double)this.HorizontalPosition;
-                        _marginBottom = (double)this.VerticalPosition - this.Height;
+                        _marginLeft = this.HorizontalPosition - this.Width;
+                        _marginTop = this.canvas.MainGrid.MaxHeight - this.VerticalPosition;
+                        _marginRight = this.canvas.MainGrid.MaxWidth - this.HorizontalPosition;
+                        _marginBottom = this.VerticalPosition - this.Height;
                     }
                     else if (this.rotation == 270)
                     {
-                        _marginLeft = (double)this.HorizontalPosition;
-                        _marginTop = ((MyCanvas)this.canvas).MainGrid.MaxHeight - (double)this.VerticalPosition;
-                        _marginRight = ((MyCanvas)this.canvas).MainGrid.MaxWidth - (double)this.HorizontalPosition - this.Height;
-                        _marginBottom = (double)this.VerticalPosition - this.Width;
+                        _marginLeft = this.HorizontalPosition;
+                        _marginTop = this.canvas.MainGrid.MaxHeight - this.VerticalPosition;
+                        _marginRight = this.canvas.MainGrid.MaxWidth - this.HorizontalPosition - this.Height;
+                        _marginBottom = this.VerticalPosition - this.Width;
                     }
 
                     break;
@@ -980,31 +980,31 @@ namespace PP54LayoutEditor.CustomControls
 
                     if (this.rotation == 0)
                     {
-                        _marginLeft = (double)this.HorizontalPosition - this.Width / 2;
-                        _marginTop = ((MyCanvas)this.canvas).MainGrid.MaxHeight - (double)this.VerticalPosition - this.Height;
-                        _marginRight = ((MyCanvas)this.canvas).MainGrid.MaxWidth - ((double)this.HorizontalPosition + this.Width / 2);
-                        _marginBottom = (double)this.VerticalPosition;
+                        _marginLeft = this.HorizontalPosition - this.Width / 2;
+                        _marginTop = this.canvas.MainGrid.MaxHeight - this.VerticalPosition - this.Height;
+                        _marginRight = this.canvas.MainGrid.MaxWidth - (this.HorizontalPosition + this.Width / 2);
+                        _marginBottom = this.VerticalPosition;
                     }
                     else if (this.rotation == 90)
                     {
-                        _marginLeft = (double)this.HorizontalPosition - this.Height;
-                        _marginTop = ((MyCanvas)this.canvas).MainGrid.MaxHeight - (double)this.VerticalPosition - (this.Width / 2);
-                        _marginRight = ((MyCanvas)this.canvas).MainGrid.MaxWidth - (double)this.HorizontalPosition;
-                        _marginBottom = (double)this.VerticalPosition - (this.Width / 2);
+                        _marginLeft = this.HorizontalPosition - this.Height;
+                        _marginTop = this.canvas.MainGrid.MaxHeight - this.VerticalPosition - (this.Width / 2);
+                        _marginRight = this.canvas.MainGrid.MaxWidth - this.HorizontalPosition;
+                        _marginBottom = this.VerticalPosition - (this.Width / 2);
                     }
                     else if (this.rotation == 180)
                     {
-                        _marginLeft = (double)this.HorizontalPosition - this.Width / 2;
-                        _marginTop = ((MyCanvas)this.canvas).MainGrid.MaxHeight - (double)this.VerticalPosition;
-                        _marginRight = ((MyCanvas)this.canvas).MainGrid.MaxWidth - ((double)this.HorizontalPosition + this.Width / 2);
-                        _marginBottom = (double)this.VerticalPosition - this.Height;
+                        _marginLeft = this.HorizontalPosition - this.Width / 2;
+                        _marginTop = this.canvas.MainGrid.MaxHeight - this.VerticalPosition;
+                        _marginRight = this.canvas.MainGrid.MaxWidth - (this.HorizontalPosition + this.Width / 2);
+                        _marginBottom = this.VerticalPosition - this.Height;
                     }
                     else if (this.rotation == 270)
                     {
-                        _marginLeft = (double)this.HorizontalPosition;
-                        _marginTop = ((MyCanvas)this.canvas).MainGrid.MaxHeight - (double)this.VerticalPosition - (this.Width / 2);
-                        _marginRight = ((MyCanvas)this.canvas).MainGrid.MaxWidth - (double)this.HorizontalPosition - this.Height;
-                        _marginBottom = (double)this.VerticalPosition - (this.Width / 2);
+                        _marginLeft = this.HorizontalPosition;
+                        _marginTop = this.canvas.MainGrid.MaxHeight - this.VerticalPosition - (this.Width / 2);
+                        _marginRight = this.canvas.MainGrid.MaxWidth - this.HorizontalPosition - this.Height;
+                        _marginBottom = this.VerticalPosition - (this.Width / 2);
                     }
 
                     break;
@@ -1012,31 +1012,31 @@ namespace PP54LayoutEditor.CustomControls
 
                     if (this.rotation == 0)
                     {
-                        _marginLeft = (double)this.HorizontalPosition - this.Width;
-                        _marginTop = ((MyCanvas)this.canvas).MainGrid.MaxHeight - (double)this.VerticalPosition - this.Height;
-                        _marginRight = ((MyCanvas)this.canvas).MainGrid.MaxWidth - (double)this.HorizontalPosition;
-                        _marginBottom = (double)this.VerticalPosition;
+                        _marginLeft = this.HorizontalPosition - this.Width;
+                        _marginTop = this.canvas.MainGrid.MaxHeight - this.VerticalPosition - this.Height;
+                        _marginRight = this.canvas.MainGrid.MaxWidth - this.HorizontalPosition;
+                        _marginBottom = this.VerticalPosition;
                     }
                     else if (this.rotation == 90)
                     {
-                        _marginLeft = (double)this.HorizontalPosition - this.Height;
-                        _marginTop = ((MyCanvas)this.canvas).MainGrid.MaxHeight - (double)this.VerticalPosition;
-                        _marginRight = ((MyCanvas)this.canvas).MainGrid.MaxWidth - (double)this.HorizontalPosition;
-                        _marginBottom = (double)this.VerticalPosition - this.Width;
+                        _marginLeft = this.HorizontalPosition - this.Height;
+                        _marginTop = this.canvas.MainGrid.MaxHeight - this.VerticalPosition;
+                        _marginRight = this.canvas.MainGrid.MaxWidth - this.HorizontalPosition;
+                        _marginBottom = this.VerticalPosition - this.Width;
                     }
                     else if (this.rotation == 180)
                     {
-                        _marginLeft = (double)this.HorizontalPosition;
-                        _marginTop = ((MyCanvas)this.canvas).MainGrid.MaxHeight - (double)this.VerticalPosition;
-                        _marginRight = ((MyCanvas)this.canvas).MainGrid.MaxWidth - (double)this.HorizontalPosition - this.Width;
-                        _marginBottom = (double)this.VerticalPosition - this.Height;
+                        _marginLeft = this.HorizontalPosition;
+                        _marginTop = this.canvas.MainGrid.MaxHeight - this.VerticalPosition;
+                        _marginRight = this.canvas.MainGrid.MaxWidth - this.HorizontalPosition - this.Width;
+                        _marginBottom = this.VerticalPosition - this.Height;
                     }
                     else if (this.rotation == 270)
                     {
-                        _marginLeft = (double)this.HorizontalPosition;
-                        _marginTop = ((MyCanvas)this.canvas).MainGrid.MaxHeight - (double)this.VerticalPosition - this.Width;
-                        _marginRight = ((MyCanvas)this.canvas).MainGrid.MaxWidth - (double)this.HorizontalPosition - this.Height;
-                        _marginBottom = (double)this.VerticalPosition;
+                        _marginLeft = this.HorizontalPosition;
+                        _marginTop = this.canvas.MainGrid.MaxHeight - this.VerticalPosition - this.Width;
+                        _marginRight = this.canvas.MainGrid.MaxWidth - this.HorizontalPosition - this.Height;
+                        _marginBottom = this.VerticalPosition;
                     }
 
                     break;
@@ -1107,13 +1107,13 @@ namespace PP54LayoutEditor.CustomControls
         {
             // X Point
             XLine.X1 = 0;
-            XLine.Y1 = canvas.MainGrid.MaxHeight - (double)VerticalPosition;
+            XLine.Y1 = canvas.MainGrid.MaxHeight - VerticalPosition;
             XLine.X2 = canvas.MainGrid.MaxWidth;
-            XLine.Y2 = canvas.MainGrid.MaxHeight - (double)VerticalPosition;
+            XLine.Y2 = canvas.MainGrid.MaxHeight - VerticalPosition;
 
-            YLine.X1 = (double)HorizontalPosition;
+            YLine.X1 = HorizontalPosition;
             YLine.Y1 = 0;
-            YLine.X2 = (double)HorizontalPosition;
+            YLine.X2 = HorizontalPosition;
             YLine.Y2 = canvas.MainGrid.MaxHeight;
 
         }

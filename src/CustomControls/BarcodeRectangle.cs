@@ -333,8 +333,8 @@ namespace PP54LayoutEditor.CustomControls
             // Runs after every data object exists, since each binding uses one as its Source.
             InitBarcodeFieldPropertiesBind();
 
-            Width = 160;
-            Height = 80;
+            Width = Positioning.DefaultWidth;
+            Height = Positioning.DefaultHeight;
             Stretch = Stretch.Fill;
             // A DarkGray stroke is the unselected state as isAdorned sees it.
             Stroke = new SolidColorBrush(Colors.DarkGray);

@@ -299,8 +299,8 @@ namespace PP54LayoutEditor.CustomControls
 
             // Size is set before the defaults, whose alignment change can reach
             // ReDrawElementObject, and that method reads Width and Height.
-            this.Width = 160;
-            this.Height = 80;
+            this.Width = Positioning.DefaultWidth;
+            this.Height = Positioning.DefaultHeight;
             this.Stretch = Stretch.Fill;
             this.Stroke = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Colors.DarkGray);
             this.StrokeThickness = 3;

@@ -287,8 +287,8 @@ namespace PP54LayoutEditor.CustomControls
 
             // Width and Height are set before SetDefaultFieldValues because the redraw and drag
             // formulas read them.
-            this.Width = 160;
-            this.Height = 80;
+            this.Width = Positioning.DefaultWidth;
+            this.Height = Positioning.DefaultHeight;
 
             this.Stretch = Stretch.Fill;
             this.Stroke = new SolidColorBrush(Colors.DarkGray);

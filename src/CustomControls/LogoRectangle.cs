@@ -364,8 +364,7 @@ namespace PP54LayoutEditor.CustomControls
             {
                 string txt = this.ctrlProperties.textBoxValueLogoVertPos.Text;
                 bool isFocused = this.ctrlProperties.textBoxValueLogoVertPos.IsFocused;
-                bool cDrag = this.dragInProgress;
-                if (isFocused && !cDrag)
+                if (isFocused && !this.dragInProgress)
                 {
                     int val = -1;
                     // Non-numeric text is ignored, and an unchanged value skips the redraw.
@@ -387,8 +386,7 @@ namespace PP54LayoutEditor.CustomControls
             {
                 string txt = this.ctrlProperties.textBoxValueLogoHorPos.Text;
                 bool isFocused = this.ctrlProperties.textBoxValueLogoHorPos.IsFocused;
-                bool cDrag = this.dragInProgress;
-                if (isFocused && !cDrag)
+                if (isFocused && !this.dragInProgress)
                 {
                     int val = -1;
                     if (Int32.TryParse(txt, out val))
@@ -480,7 +478,6 @@ namespace PP54LayoutEditor.CustomControls
 
             this.Margin = newmargin;
             this.UpdateLayout();
-            return;
         }
 
         /// <summary>
@@ -490,29 +487,28 @@ namespace PP54LayoutEditor.CustomControls
         private void SetCoordinatesPropsFromTxt(FieldAlignEnum fieldAlign)
         {
             Thickness margin = this.Margin; //left, top, right, bottom
-            double newCenter = 0;
+            double newMarginLeft = 0;
             switch (fieldAlign)
             {
                 case FieldAlignEnum.Left:
-                    newCenter = this.HorizontalPosition;
+                    newMarginLeft = this.HorizontalPosition;
                     break;
                 case FieldAlignEnum.Center:
-                    newCenter = this.HorizontalPosition - (int)(this.Width / 2);
+                    newMarginLeft = this.HorizontalPosition - (int)(this.Width / 2);
                     break;
                 case FieldAlignEnum.Right:
-                    newCenter = this.HorizontalPosition - (int)this.Width;
+                    newMarginLeft = this.HorizontalPosition - (int)this.Width;
                     break;
             }
-            double moveX = newCenter - margin.Left;
+            double moveX = newMarginLeft - margin.Left;
             Thickness newmargin = new Thickness(
-                newCenter,
+                newMarginLeft,
                 margin.Top,
                 margin.Right - moveX,
                 margin.Bottom);
 
             this.Margin = newmargin;
             this.UpdateLayout();
-            return;
         }
 
         private void LogoRotationDataBind_PropertyChanged(object sender, PropertyChangedEventArgs e)
@@ -572,8 +568,7 @@ namespace PP54LayoutEditor.CustomControls
                 {
                     if (element is IXControl)
                     {
-                        IXControl xelement = (IXControl)element;
-                        xelement.Deselect();
+                        ((IXControl)element).Deselect();
                     }
                 }
                 this.addAdorner();
@@ -581,8 +576,6 @@ namespace PP54LayoutEditor.CustomControls
                 this.dragInProgress = true;
                 this.Select();
             }
-
-            return;
         }
 
         /// <summary>
@@ -602,7 +595,6 @@ namespace PP54LayoutEditor.CustomControls
                 if (!this.isAdorned())
                     addAdorner();
             }
-            return;
         }
 
         /// <summary>
@@ -620,7 +612,6 @@ namespace PP54LayoutEditor.CustomControls
                 if (!this.isAdorned())
                     addAdorner();
             }
-            return;
         }
 
 
@@ -659,7 +650,6 @@ namespace PP54LayoutEditor.CustomControls
 
                 this.UpdateLayout();
             }
-            return;
         }
 
         /// <summary>
@@ -684,8 +674,6 @@ namespace PP54LayoutEditor.CustomControls
                 if (!this.isAdorned())
                     addAdorner();
             }
-
-            return;
         }
 
         /// <summary>
@@ -693,15 +681,14 @@ namespace PP54LayoutEditor.CustomControls
         /// </summary>
         private void changeMargin(int top, int left, int right, int bottom)
         {
-            double x, y, move_x, move_y;
+            double l, t, r, b;
             Thickness oldmargin = this.Margin;
-            y = top == -1 ? oldmargin.Top : top;
-            x = left == -1 ? oldmargin.Left : left;
-            move_y = right == -1 ? oldmargin.Right : right;
-            move_x = bottom == -1 ? oldmargin.Bottom : bottom;
-            Thickness newmargin = new Thickness(x, y, move_y, move_x);
+            t = top == -1 ? oldmargin.Top : top;
+            l = left == -1 ? oldmargin.Left : left;
+            r = right == -1 ? oldmargin.Right : right;
+            b = bottom == -1 ? oldmargin.Bottom : bottom;
+            Thickness newmargin = new Thickness(l, t, r, b);
             this.Margin = newmargin;
-            return;
         }
 
         /// <summary>
@@ -710,7 +697,6 @@ namespace PP54LayoutEditor.CustomControls
         private void addAdorner()
         {
             this.Stroke = new System.Windows.Media.SolidColorBrush((System.Windows.Media.Color)System.Windows.Media.ColorConverter.ConvertFromString("#FF1D70B7"));
-            return;
         }
 
         /// <summary>
@@ -719,7 +705,6 @@ namespace PP54LayoutEditor.CustomControls
         private void removeAdorner()
         {
             this.Stroke = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Colors.DarkGray);
-            return;
         }
 
         /// <summary>
@@ -758,7 +743,6 @@ namespace PP54LayoutEditor.CustomControls
             this.canvas.MouseUp -= this.MParentUp;
             this.ctrlProperties.textBoxValueLogoHorPos.TextChanged -= textBoxValueLogoHorPos_TextChanged;
             this.ctrlProperties.textBoxValueLogoVertPos.TextChanged -= textBoxValueLogoVertPos_TextChanged;
-            return;
         }
 
         #endregion //context menu        
@@ -797,7 +781,6 @@ namespace PP54LayoutEditor.CustomControls
                 angle = this.rotation;
             }
             RotateTransform rotate = new RotateTransform(angle);
-            Thickness newMargin = this.Margin; //init
 
             Thickness curMargin = this.Margin; //left, top, right, bottom
             double left = curMargin.Left;
@@ -903,7 +886,7 @@ namespace PP54LayoutEditor.CustomControls
                     }
                     break;
             }
-            newMargin = new Thickness(left, top, right, bottom);
+            Thickness newMargin = new Thickness(left, top, right, bottom);
             this.LayoutTransform = rotate;
             this.Margin = newMargin;
         }
@@ -938,7 +921,6 @@ namespace PP54LayoutEditor.CustomControls
             this.ctrlProperties.SetType(ControlPropertiesType.Image);
             this.InitLogoFieldPropertiesBind();
             this.SetXYline();
-            return;
         }
         
         /// <summary>
@@ -987,8 +969,7 @@ namespace PP54LayoutEditor.CustomControls
 
         public bool IsSelected()
         {
-            bool isSel = isAdorned();
-            return isSel;
+            return isAdorned();
         }
 
         public void SelectThisDeselectOthers()
@@ -997,8 +978,7 @@ namespace PP54LayoutEditor.CustomControls
             {
                 if (element is IXControl)
                 {
-                    IXControl xelement = (IXControl)element;
-                    xelement.Deselect();
+                    ((IXControl)element).Deselect();
                 }
             }
             // A logo that has been removed from the grid has no Parent and is not reselected.
@@ -1021,8 +1001,7 @@ namespace PP54LayoutEditor.CustomControls
             {
                 if (element is IXControl)
                 {
-                    IXControl xelement = (IXControl)element;
-                    xelement.Deselect();
+                    ((IXControl)element).Deselect();
                 }
             }
             if (this.Parent != null)

@@ -61,8 +61,7 @@ namespace PP54LayoutEditor.CustomControls
 
 
         /// <summary>
-        /// Stored as text in the data object. Convert.ToInt32 returns 0 for null and throws
-        /// FormatException for non-numeric text, which the two-way bound text box can supply.
+        /// Stored as text in the data object.
         /// </summary>
         public int FieldNumber
         {
@@ -106,7 +105,8 @@ namespace PP54LayoutEditor.CustomControls
         }
 
         /// <summary>
-        /// Same text-to-int conversion rules as FieldNumber.
+        /// Stored as text. Convert.ToInt32 returns 0 for null and throws FormatException for
+        /// non-numeric text, which the two-way bound text box can supply.
         /// </summary>
         public int FontIndex
         {
@@ -159,14 +159,13 @@ namespace PP54LayoutEditor.CustomControls
 
         /// <summary>
         /// Counts upward from the bottom edge of the canvas, with the same text-to-int conversion
-        /// rules as FieldNumber.
+        /// rules as FontIndex.
         /// </summary>
         public int VerticalPosition
         {
             get
             {
-                int res = Convert.ToInt32(TextFieldVerticalPosDataBind.FieldVerticalPos);
-                return res;
+                return Convert.ToInt32(TextFieldVerticalPosDataBind.FieldVerticalPos);
             }
             set
             {
@@ -177,8 +176,7 @@ namespace PP54LayoutEditor.CustomControls
         {
             get
             {
-                int res = Convert.ToInt32(TextFieldHorizontalPosDataBind.FieldHorizontalPos);
-                return res;
+                return Convert.ToInt32(TextFieldHorizontalPosDataBind.FieldHorizontalPos);
             }
             set
             {
@@ -359,7 +357,6 @@ namespace PP54LayoutEditor.CustomControls
             {
                 string strVertPos = ctrlProperties.textBoxValueTextVertPos.Text;
                 bool txtVertPosIsFocused = ctrlProperties.textBoxValueTextVertPos.IsFocused;
-                bool dragInProgress = this.dragInProgress;
                 if (txtVertPosIsFocused && !dragInProgress)
                 {
                     int newVertPos = -1;
@@ -387,7 +384,6 @@ namespace PP54LayoutEditor.CustomControls
             {
                 string strHrzPos = ctrlProperties.textBoxValueTextHorPos.Text;
                 bool txtHrzPosIsFocused = ctrlProperties.textBoxValueTextHorPos.IsFocused;
-                bool dragInProgress = this.dragInProgress;
                 if (txtHrzPosIsFocused && !dragInProgress)
                 {
                     int newHrzPos = -1;
@@ -690,12 +686,11 @@ namespace PP54LayoutEditor.CustomControls
                 GlobalMouseDownX = e.GetPosition(null).X;
                 GlobalMouseDownY = e.GetPosition(null).Y;
 
-                foreach (UIElement NonBarCode in parentGrid.Children)
+                foreach (UIElement child in parentGrid.Children)
                 {
-                    if (NonBarCode is IXControl)
+                    if (child is IXControl)
                     {
-                        IXControl tmpNonBarCode = NonBarCode as IXControl;
-                        tmpNonBarCode.Deselect();
+                        (child as IXControl).Deselect();
                     }
                 }
                 this.addAdorner();
@@ -778,11 +773,6 @@ namespace PP54LayoutEditor.CustomControls
                 VerticalPosition -= (int)deltaY;
 
                 this.ReDrawElementObject();
-
-                int RowSpan = this.RowSpan;
-                int ColumnSpan = this.ColumnSpan;
-                int rRow = this.Row;
-                int Column = this.Column;
 
                 this.SetXYline();
 
@@ -1058,13 +1048,13 @@ namespace PP54LayoutEditor.CustomControls
 
         public void ContextMenuCreate()
         {
-            ContextMenu _contextMenuu = new System.Windows.Controls.ContextMenu();
-            this.ContextMenu = _contextMenuu;
+            ContextMenu _contextMenu = new System.Windows.Controls.ContextMenu();
+            this.ContextMenu = _contextMenu;
 
-            MenuItem _mnuHide = new MenuItem();
-            _mnuHide.Header = "Delete";
-            _mnuHide.Click += new RoutedEventHandler(ContextMenuItemDelete_Click);
-            _contextMenuu.Items.Add(_mnuHide);
+            MenuItem _mnuDelete = new MenuItem();
+            _mnuDelete.Header = "Delete";
+            _mnuDelete.Click += new RoutedEventHandler(ContextMenuItemDelete_Click);
+            _contextMenu.Items.Add(_mnuDelete);
         }
 
         #endregion Context_Menu
@@ -1152,14 +1142,7 @@ namespace PP54LayoutEditor.CustomControls
         /// </summary>
         public bool IsSelected()
         {
-            bool res = false;
-
-            if (isAdorned())
-            {
-                res = true;
-            }
-
-            return res;
+            return isAdorned();
         }
 
         /// <summary>
@@ -1169,12 +1152,11 @@ namespace PP54LayoutEditor.CustomControls
         /// </summary>
         public void SelectThisDeselectOthers()
         {
-            foreach (UIElement NonBarCode in parentGrid.Children)
+            foreach (UIElement child in parentGrid.Children)
             {
-                if (NonBarCode is IXControl)
+                if (child is IXControl)
                 {
-                    IXControl tmpNonBarCode = NonBarCode as IXControl;
-                    tmpNonBarCode.Deselect();
+                    (child as IXControl).Deselect();
                 }
             }
 
@@ -1196,12 +1178,11 @@ namespace PP54LayoutEditor.CustomControls
 
         public void SelectElementInViewItemsList()
         {
-            foreach (UIElement NonBarCode in parentGrid.Children)
+            foreach (UIElement child in parentGrid.Children)
             {
-                if (NonBarCode is IXControl)
+                if (child is IXControl)
                 {
-                    IXControl tmpNonBarCode = NonBarCode as IXControl;
-                    tmpNonBarCode.Deselect();
+                    (child as IXControl).Deselect();
                 }
             }
 

@@ -71,8 +71,9 @@ namespace PP54LayoutEditor.CustomControls
         public FieldTypeEnum FieldType { get { return FieldTypeEnum.Barcode; }  }
 
         /// <summary>
-        /// Field values are stored as strings in the bound data objects. Convert.ToInt32 returns 0
-        /// for null and throws FormatException for non-numeric text.
+        /// Field values are stored as strings in the bound data objects. Convert.ToInt32, used by
+        /// the other numeric values, returns 0 for null and throws FormatException for non-numeric
+        /// text.
         /// </summary>
         public int FieldNumber
         {
@@ -377,8 +378,7 @@ namespace PP54LayoutEditor.CustomControls
             {
                 string newValue = ctrlProperties.textBoxValueBCVertPos.Text;
                 bool focus = ctrlProperties.textBoxValueBCVertPos.IsFocused;
-                bool drag = dragInProgress;
-                if (focus && !drag)
+                if (focus && !dragInProgress)
                 {
                     int convertedNumber = -1;
                     if (int.TryParse(newValue, out convertedNumber))
@@ -402,8 +402,7 @@ namespace PP54LayoutEditor.CustomControls
             {
                 string newValue = ctrlProperties.textBoxValueBCHorPos.Text;
                 bool focus = ctrlProperties.textBoxValueBCHorPos.IsFocused;
-                bool drag = dragInProgress;
-                if (focus && !drag)
+                if (focus && !dragInProgress)
                 {
                     int convertedNumber = -1;
                     if (int.TryParse(newValue, out convertedNumber))
@@ -567,8 +566,7 @@ namespace PP54LayoutEditor.CustomControls
                 {
                     if (item is IXControl)
                     {
-                        IXControl xitem = item as IXControl;
-                        xitem.Deselect();
+                        (item as IXControl).Deselect();
                     }
                 }
                 this.addAdorner();
@@ -626,12 +624,10 @@ namespace PP54LayoutEditor.CustomControls
                 // The press position is reset to the pointer on every move, so dx and dy are
                 // deltas per event. The int cast below drops each fraction, and it is not carried
                 // over to the next event.
-                Point currentMousePos = e.GetPosition(null);
-                double dx = currentMousePos.X - GlobalMouseDownX;
+                double dx = e.GetPosition(null).X - GlobalMouseDownX;
                 GlobalMouseDownX = e.GetPosition(null).X;
 
-                Point currentMousePos2 = e.GetPosition(null);
-                double dy = currentMousePos2.Y - GlobalMouseDownY;
+                double dy = e.GetPosition(null).Y - GlobalMouseDownY;
                 GlobalMouseDownY = e.GetPosition(null).Y;
 
                 this.HorizontalPosition += (int)dx;
@@ -930,8 +926,7 @@ namespace PP54LayoutEditor.CustomControls
         /// </summary>
         public bool IsSelected()
         {
-            bool selected = this.isAdorned();
-            return selected;
+            return this.isAdorned();
         }
 
         public void SelectThisDeselectOthers()
@@ -940,8 +935,7 @@ namespace PP54LayoutEditor.CustomControls
             {
                 if (item is IXControl)
                 {
-                    IXControl xitem = item as IXControl;
-                   xitem.Deselect();
+                    (item as IXControl).Deselect();
                 }
             }
             // A deleted field has no parent and is only deselected here.
@@ -963,8 +957,7 @@ namespace PP54LayoutEditor.CustomControls
             {
                 if (item is IXControl)
                 {
-                    IXControl xitem = item as IXControl;
-                    xitem.Deselect();
+                    (item as IXControl).Deselect();
                 }
             }
             if (this.Parent != null)

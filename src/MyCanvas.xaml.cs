@@ -849,9 +849,7 @@ namespace PP54LayoutEditor
           {
             return false;
           }
-          // TryParse has already succeeded, so Convert.ToInt32 gets the same text and gives the
-          // same value as height.
-          barx.BarcodeHeight = System.Convert.ToInt32( item.Height );
+          barx.BarcodeHeight = height;
 
           if ( !int.TryParse( item.Width.Substring( 0, 1 ), out errorcorrection ) )
           {
@@ -889,7 +887,7 @@ namespace PP54LayoutEditor
           {
             return false;
           }
-          barx.BarcodeHeight = System.Convert.ToInt32( item.Height );
+          barx.BarcodeHeight = height;
 
           if ( !int.TryParse( item.Width.Substring( 0, 1 ), out magnification ) )
           {
@@ -1048,7 +1046,7 @@ namespace PP54LayoutEditor
     {
       Point position = e.GetPosition( MainGrid );
       double x = position.X;
-      double y = e.GetPosition( MainGrid ).Y;
+      double y = position.Y;
 
       // check 255 items
       if ( ctrlProperties.listViewItems.Items.Count == 255 ) {
@@ -1324,8 +1322,7 @@ namespace PP54LayoutEditor
           // opening a second box.
           if ( !checkCloseInProgress ) {
             checkCloseInProgress = true;
-            MessageBoxResult res = MessageBoxResult.Yes;
-            res = MessageBox.Show( "Data will be lost.\nSure to continue?", "Closing Canvas", MessageBoxButton.YesNo, MessageBoxImage.Warning );
+            MessageBoxResult res = MessageBox.Show( "Data will be lost.\nSure to continue?", "Closing Canvas", MessageBoxButton.YesNo, MessageBoxImage.Warning );
             if ( res == MessageBoxResult.No ) {
               canClose = false;
             }

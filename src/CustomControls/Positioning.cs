@@ -341,8 +341,7 @@ namespace PP54LayoutEditor.CustomControls
 			FrameworkElement fe = null;
 
 			//Nach oben gehen, bis wir ein FrameworkElement-Element gefunden haben, wobei es sich um ein MyCanvas [also ein Reifen] handelt
-			DependencyObject dc = null;
-			dc = grid.Parent;
+			DependencyObject dc = grid.Parent;
 
 			// The walk follows logical parents only and stops at the first parent that is not a
 			// FrameworkElement; the result is null if no MyCanvas is reached.

@@ -453,18 +453,15 @@ namespace PP54LayoutEditor.Parser
             }
             else if (origin is CustomControls.TextRectangle)
             {
-                var tmp = origin as CustomControls.TextRectangle;
-                FillTextFieldData(tmp, separatorType);
+                FillTextFieldData(origin as CustomControls.TextRectangle, separatorType);
             }
             else if (origin is CustomControls.LogoRectangle)
             {
-                var tmp = origin as CustomControls.LogoRectangle;
-                FillLogoFieldData(tmp, separatorType);
+                FillLogoFieldData(origin as CustomControls.LogoRectangle, separatorType);
             }
             else if (origin is CustomControls.BarcodeRectangle)
             {
-                var tmp = origin as CustomControls.BarcodeRectangle;
-                FillBarcodeFieldData(tmp, separatorType);
+                FillBarcodeFieldData(origin as CustomControls.BarcodeRectangle, separatorType);
             }
         }
 

@@ -815,7 +815,7 @@ namespace PP54LayoutEditor
                 if (CheckFieldNumberDuplicate(Convert.ToInt32((sender as TextBox).Text)))
                 {
                     MessageBox.Show("Invalid data: another element has the same Field Number value", "Warning", MessageBoxButton.OK, MessageBoxImage.Warning);
-                };
+                }
             }
         }
 

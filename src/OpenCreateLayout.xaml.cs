@@ -173,8 +173,8 @@ namespace PP54LayoutEditor
                 }
                 // Leading zeros are removed for display, for example "07" becomes "7", and "00"
                 // becomes "0". The stored values are parsed from the file's own text.
-                textBoxValueLayoutNumber.Text = ppld.Number.TrimStart('0').PadLeft(1, '0'); ;
-                textBoxValueLayoutVersion.Text = ppld.Version.TrimStart('0').PadLeft(1, '0') ;
+                textBoxValueLayoutNumber.Text = ppld.Number.TrimStart('0').PadLeft(1, '0');
+                textBoxValueLayoutVersion.Text = ppld.Version.TrimStart('0').PadLeft(1, '0');
 
                 // Unlike creation, there is no 0–99 check here; the values come straight from the
                 // parsed file.

@@ -106,13 +106,13 @@ namespace PP54LayoutEditor.Parser
 			int posSeparator = value.IndexOf(this.GetSeparator());
 			value = value.Replace(Environment.NewLine, "");
 
-			string CabString = value.Substring(0, posSeparator + 1);
+			string headerString = value.Substring(0, posSeparator + 1);
 			string rectString = value.Substring(posSeparator + 1);
 
 			// Number and version are taken as two characters each, matching the four-character
 			// header that CreatePrinterTextFile writes.
-			this.Number= CabString.Substring(0, 2);
-			this.Version= CabString.Substring(2, 2);
+			this.Number= headerString.Substring(0, 2);
+			this.Version= headerString.Substring(2, 2);
 			
 			string[] rectStringN = rectString.Split(this.GetSeparator()[0]);
 			

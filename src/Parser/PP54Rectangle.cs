@@ -159,8 +159,8 @@ namespace PP54LayoutEditor.Parser
                 case DataType.SeparatorTypeEnum.Hash    : HorizontalPosition = textRectangle.HorizontalPosition.ToString("00" ); break;
                 case DataType.SeparatorTypeEnum.At      : HorizontalPosition = textRectangle.HorizontalPosition.ToString("000"); break;
             }
-            // The font size is truncated to an int for the 2-digit Height. For example, 12.5
-            // becomes "12".
+            // The font size enum value is the height itself, written as 2 digits. For example,
+            // s9 becomes "09".
             Height = ((int)textRectangle.FontSize).ToString("00");
             // Text and logo fields do not use Width, but it is still written as "00" to keep the
             // fixed record width.
